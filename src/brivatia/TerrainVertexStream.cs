@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace brivatia {
+/// <summary>
+/// Holds no data.
+/// </summary>
+public class TerrainVertexStream {
+    public TerrainVertexStream() {
+    }
+}
+}
