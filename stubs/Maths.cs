@@ -73,6 +73,7 @@ public struct Quaternion {
 
     internal N.Quaternion ToNumerics() => new N.Quaternion(x, y, z, w);
     static Quaternion From(N.Quaternion q) => new Quaternion(q.X, q.Y, q.Z, q.W);
+    public override string ToString() => FormattableString.Invariant($"({x:F5}, {y:F5}, {z:F5}, {w:F5})");
 }
 
 /// <summary>

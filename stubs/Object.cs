@@ -62,16 +62,30 @@ public class Object {
         return clone;
     }
 
-    // Copies the serialized fields: public ones and those marked SerializeField.
     static void CopyFields(Component from, Object to, Dictionary<Object, Object> map) {
-        for (var type = from.GetType(); type != typeof(Behaviour) && type != typeof(Component); type = type.BaseType) {
+        foreach (var field in SerializedFields(from.GetType())) field.SetValue(to, Remap(field.GetValue(from), map));
+        if (from is Behaviour behaviour) ((Behaviour)to).m_Enabled = behaviour.m_Enabled;
+    }
+
+    // The fields that Unity serializes: public ones and those marked SerializeField.
+    static IEnumerable<FieldInfo> SerializedFields(Type type) {
+        for (; type != typeof(Behaviour) && type != typeof(Component) && type != typeof(ScriptableObject); type = type.BaseType) {
             foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-                if ((field.IsPublic || field.IsDefined(typeof(SerializeField))) && !field.IsInitOnly && !field.IsDefined(typeof(NonSerializedAttribute))) {
-                    field.SetValue(to, Remap(field.GetValue(from), map));
-                }
+                if ((field.IsPublic || field.IsDefined(typeof(SerializeField))) && !field.IsInitOnly && !field.IsDefined(typeof(NonSerializedAttribute))) yield return field;
             }
         }
-        if (from is Behaviour behaviour) ((Behaviour)to).m_Enabled = behaviour.m_Enabled;
+    }
+
+    // As Unity does for a new component or asset, serialized strings, arrays and lists left null
+    // are made empty.
+    internal static void FillSerializedFields(Object obj) {
+        foreach (var field in SerializedFields(obj.GetType())) {
+            var type = field.FieldType;
+            if (field.GetValue(obj) != null) continue;
+            if (type == typeof(string)) field.SetValue(obj, "");
+            else if (type.IsArray) field.SetValue(obj, Array.CreateInstance(type.GetElementType(), 0));
+            else if (type.IsGenericType && typeof(IList).IsAssignableFrom(type)) field.SetValue(obj, Activator.CreateInstance(type));
+        }
     }
 
     static object Remap(object value, Dictionary<Object, Object> map) {
@@ -143,6 +157,7 @@ public sealed class GameObject : Object {
     public T AddComponent<T>() where T : Component {
         var component = (T)Activator.CreateInstance(typeof(T));
         component.m_GameObject = this;
+        FillSerializedFields(component);
         m_Components.Add(component);
         Behaviour.Refresh(this);
         return component;
@@ -228,6 +243,7 @@ public class MonoBehaviour : Behaviour {
 public class ScriptableObject : Object {
     public static T CreateInstance<T>() where T : ScriptableObject {
         var instance = Activator.CreateInstance<T>();
+        FillSerializedFields(instance);
         Host.Call(instance, "Awake");
         Host.Call(instance, "OnEnable");
         return instance;
