@@ -4,14 +4,14 @@ using Xunit;
 
 public class CoreDebugTests : SceneTest {
     [Fact]
-    public void PlayModeWarnsOnceOnlyTextsOnceAndMessagesAreLogged() {
+    public void PlayModeLogsOnceOnlyTextsOnceAndMessagesAreLogged() {
         CoreDebug.PostError("log: once", true);
         CoreDebug.PostError("log: once", true);
         CoreDebug.PostError("log: each");
         CoreDebug.PostError("log: each");
         CoreDebug.PostMessage("log: message");
 
-        Assert.Equal(new[] { (LogType.Warning, "log: once"), (LogType.Warning, "log: each"), (LogType.Warning, "log: each"), (LogType.Log, "log: message") }, Host.Logged);
+        Assert.Equal(new[] { (LogType.Error, "log: once"), (LogType.Error, "log: each"), (LogType.Error, "log: each"), (LogType.Log, "log: message") }, Host.Logged);
     }
 
     [Fact]
@@ -29,7 +29,7 @@ public class CoreDebugTests : SceneTest {
         CoreDebug.PostError("shared dialog", true);
         CoreDebug.PostError("shared error", true);
 
-        Assert.DoesNotContain((LogType.Warning, "shared dialog"), Host.Logged);
+        Assert.DoesNotContain((LogType.Error, "shared dialog"), Host.Logged);
         Assert.Null(CoreDebug.PostErrorDialog("shared ", "error", "OK"));
         dialog.OnUserClickedOK();
     }

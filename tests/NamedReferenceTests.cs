@@ -90,7 +90,7 @@ public class NamedReferenceTests : SceneTest {
 
         Assert.Null(ghost.GetInstanceObject());
         Assert.Null(ghost.GetComponentOnInstance<Transform>());
-        Assert.Equal(new[] { (LogType.Warning, "Cannot find NamedReference Ghost") }, Host.Logged);
+        Assert.Equal(new[] { (LogType.Error, "Cannot find NamedReference Ghost") }, Host.Logged);
     }
 
     [Fact]

@@ -127,7 +127,7 @@ namespace brivatia
                 }
                 instance.errorLog.Add(text);
             }
-            Debug.LogWarning(text);
+            Debug.LogError(text);
         }
 
         //--------------------------------
