@@ -108,7 +108,7 @@ public class RegisteredObjectManagerSingleton<T> : MonoBehaviour where T : Regis
 
     void Start() {
         // Set in Start, so objects that register before then get false back and try again later.
-        instance = this as RegisteredObjectManagerSingleton<T>;
+        instance = this;
         // Forced off at startup whatever the inspector says.
         reportToConsole = false;
 
