@@ -152,7 +152,7 @@ namespace brivatia
                 // "a" with body "bc".
                 string text = title + body;
 
-                Debug.Log($"{text}");
+                Debug.Log(text);
 
                 if (instance.errorLog.Contains(text))
                 {
